@@ -1,0 +1,8 @@
+namespace Intergrowth_21.Common.PCL
+{
+	public enum ApplicationType
+	{
+		FETAL,
+		INFANT
+	}
+}

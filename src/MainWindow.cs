@@ -1,0 +1,15 @@
+namespace Intergrowthosx
+{
+	using System;
+
+	using AppKit;
+	using Foundation;
+
+	[Register ("MainWindow")]
+	public class MainWindow : NSWindow
+	{
+		public MainWindow (IntPtr handle) : base (handle)
+		{
+		}
+	}
+}
