@@ -24,6 +24,8 @@ namespace Intergrowthosx
 
 		public List<DataRow> measurements;
 
+		NSObject languageObserver;
+
 
 		public MeasuresInputViewController (IntPtr handle) : base (handle)
 		{
@@ -67,8 +69,10 @@ namespace Intergrowthosx
 			this.tableView.EnclosingScrollView.HasVerticalScroller = false;
 
 			// The observer keeps the labels in step with the interface language for the life of
-			// this controller.
-			NSNotificationCenter.DefaultCenter.AddObserver ((NSString)"com.velrevel.dorlezo.Intergrowth-osx.languageChanged", AppLanguageChanged);
+			// this controller; a controller awakened again replaces its earlier observer.
+			if (languageObserver != null)
+				NSNotificationCenter.DefaultCenter.RemoveObserver (languageObserver);
+			languageObserver = NSNotificationCenter.DefaultCenter.AddObserver ((NSString)"com.velrevel.dorlezo.Intergrowth-osx.languageChanged", AppLanguageChanged);
 
 			// Segment 0 is the male label and segment 1 the female label, as set in UpdateLabels;
 			// the add action reads the same indices.
@@ -274,9 +278,9 @@ namespace Intergrowthosx
 			if ( this.measurements.Count() == 0) return;
 
 			// The first application window is expected to be the MainWindow that owns the compare
-			// and export logic; when the controller is null, nothing happens.
+			// and export logic; when it is not, or its controller is null, nothing happens.
 			MainWindow window = NSApplication.SharedApplication.Windows [0] as MainWindow;
-			MainWindowController mainController = (MainWindowController)window.WindowController;
+			MainWindowController mainController = (MainWindowController)window?.WindowController;
 
 			if (mainController != null) {
 
@@ -292,7 +296,7 @@ namespace Intergrowthosx
 			if ( this.measurements.Count() == 0) return;
 
 			MainWindow window = NSApplication.SharedApplication.Windows [0] as MainWindow;
-			MainWindowController mainController = (MainWindowController)window.WindowController;
+			MainWindowController mainController = (MainWindowController)window?.WindowController;
 
 			if (mainController != null) {
 
@@ -421,6 +425,11 @@ namespace Intergrowthosx
 			if (buttonCompareToStandards != null) {
 				buttonCompareToStandards.Dispose ();
 				buttonCompareToStandards = null;
+			}
+
+			if (buttonExport != null) {
+				buttonExport.Dispose ();
+				buttonExport = null;
 			}
 
 			if (sexSegmentedControl != null) {

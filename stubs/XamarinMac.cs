@@ -44,9 +44,16 @@ namespace Foundation
 	public class NSNotificationCenter : NSObject
 	{
 		public static NSNotificationCenter DefaultCenter = new NSNotificationCenter ();
-		List<(string name, Action<NSNotification> action)> observers = new List<(string, Action<NSNotification>)> ();
+		List<(string name, Action<NSNotification> action, NSObject token)> observers = new List<(string, Action<NSNotification>, NSObject)> ();
 
-		public void AddObserver (NSString name, Action<NSNotification> action) => this.observers.Add ((name.ToString (), action));
+		public NSObject AddObserver (NSString name, Action<NSNotification> action)
+		{
+			var token = new NSObject ();
+			this.observers.Add ((name.ToString (), action, token));
+			return token;
+		}
+
+		public void RemoveObserver (NSObject token) => this.observers.RemoveAll (o => o.token == token);
 
 		public void PostNotificationName (string name, NSObject obj)
 		{

@@ -65,6 +65,9 @@ namespace Intergrowthosx
 			Assert.Contains ("Femur length", File.ReadAllText (Path.Combine (home, "measurements.svg")));
 			Send (this.Cell (0), "removeButtonPressed:");
 			Assert.Equal (140, this.screen.measurements.Single ().GestationalAge);
+			NSApplication.SharedApplication.Windows.Insert (0, new NSWindow (IntPtr.Zero));
+			Send (this.screen, "compareToStandardsButtonPressed:");
+			Send (this.screen, "exportButtonPressed:");
 		}
 
 		[Fact]
