@@ -212,7 +212,7 @@ namespace Intergrowthosx
 
 			// Gestational age is counted in days: week 14 with day 0 gives 14 * 7 + 0 = 98, the
 			// fetal minimum returned by getWeekMinimum.
-			DataRow firstRowEmpty = new DataRow {
+			DataRow dataRowFetalEmpty = new DataRow {
 				Sex = this.sexSegmentedControl.SelectedSegment == 0 ? LanguageHelper.GetTranslation ("MANUAL_ENTRY_MALE") : LanguageHelper.GetTranslation ("MANUAL_ENTRY_FEMALE"),
 				AbdominalCircumference = 0,
 				BiparietalDiameter = 0,
@@ -251,7 +251,7 @@ namespace Intergrowthosx
 
 			if (AppDelegate.APPLICATION_TYPE == ApplicationType.FETAL) {
 
-				this.measurements.Add (firstRowEmpty);
+				this.measurements.Add (dataRowFetalEmpty);
 
 			} else if (AppDelegate.APPLICATION_TYPE == ApplicationType.INFANT) {
 
