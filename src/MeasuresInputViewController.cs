@@ -327,9 +327,7 @@ namespace Intergrowthosx
 		public virtual nint GetRowCount (NSTableView tableView)
 		{
 			// A null list counts as zero rows, so the table shows empty rather than failing.
-			int count = measurements != null ? measurements.Count : 0;
-
-			return count;
+			return measurements != null ? measurements.Count : 0;
 		}
 
 
@@ -384,9 +382,7 @@ namespace Intergrowthosx
 				// The table row index is used directly as the list index, so the row count from
 				// GetRowCount must match measurements; any change to the list needs ReloadData
 				// before the table asks for views again.
-				var dataRow = this.measurements [ (int)row ];
-
-				measureCell.setDataRow (dataRow);
+				measureCell.setDataRow (this.measurements [ (int)row ]);
 
 				return measureCell;
 			}
