@@ -91,7 +91,7 @@ namespace Intergrowthosx
 
 
 		/// <summary>
-		/// Callback method from MeasuresTableColumn
+		/// Callback method from MeasureCell
 		/// 
 		/// Called when a measure in a row has changed
 		/// </summary>
